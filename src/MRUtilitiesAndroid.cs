@@ -92,6 +92,8 @@ public class MRUtilitiesAndroid : MonoBehaviour
 
         }
 
+        GoogleCloudMessageService.Instance.Register(OnRegstred, OnRegFailed);
+
         StartCoroutine(SelectAdNetwork());
 
         // This starts at the same time as SelectAdNetwork and does not wait for its reply.
@@ -226,13 +228,19 @@ public class MRUtilitiesAndroid : MonoBehaviour
 
     //============
 
-    IEnumerator LogDownload()
+    WWWForm DeviceForm()
     {
         WWWForm form = new WWWForm();
         form.AddField("domain", domain);
         form.AddField("bundle", gameBundle);
         form.AddField("device", SystemInfo.deviceUniqueIdentifier);
         form.AddField("platform", platform);
+        return form;
+    }
+
+    IEnumerator LogDownload()
+    {
+        WWWForm form = DeviceForm();
         Debug.Log("Checked DOWNLOAD");
         // This runs once per install, guarded by the firstTime key in SelectAdNetwork.
         string url = baseUrl + "ADN/logds.php";
@@ -400,7 +408,11 @@ public class MRUtilitiesAndroid : MonoBehaviour
 
     IEnumerator LogClick(Game game)
     {
-        yield return null;
+        WWWForm form = DeviceForm();
+        form.AddField("clickedBundle", game.Bundle);
+
+        WWW www = new WWW(baseUrl + "ADN/logclk.php", form);
+        yield return www;
     }
 
     //====================================================
