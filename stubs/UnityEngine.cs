@@ -181,7 +181,7 @@ namespace UnityEngine
     public static class Application
     {
         public const float frameTime = 0.02f;
-        public static float time;
+        static float time;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         static Dictionary<string, Action> levels = new Dictionary<string, Action>();
         // Each waiting coroutine with its owner and the time it resumes at.
