@@ -219,7 +219,7 @@ public class MRUtilitiesAndroid : MonoBehaviour
 
     IEnumerator SendRegistrationIDToServer(string regID)
     {
-        string url = "http://www.gameservices.example/3LaneGameServer/PushNotifications/RegisterAndroidPushID.php?uniqueDeviceID=" + SystemInfo.deviceUniqueIdentifier + "&gcmRegID=" + regID + "&gameName=" + WWW.EscapeURL(gameName) + "&gameBundle=" + WWW.EscapeURL(gameBundle) + "&platform=" + platform;
+        string url = "https://www.gameservices.example/3LaneGameServer/PushNotifications/RegisterAndroidPushID.php?uniqueDeviceID=" + SystemInfo.deviceUniqueIdentifier + "&gcmRegID=" + WWW.EscapeURL(regID) + "&gameName=" + WWW.EscapeURL(gameName) + "&gameBundle=" + WWW.EscapeURL(gameBundle) + "&platform=" + WWW.EscapeURL(platform);
         Debug.Log(url);
         WWW www = new WWW(url);
         // The reply is never read. Yielding only lets the request complete.
@@ -307,7 +307,9 @@ public class MRUtilitiesAndroid : MonoBehaviour
                 PlayerPrefs.SetInt("firstTime", 1);
             }
 
-            if (xml.SelectSingleNode("/AdNetwork/showCrossPromo").InnerText == "1")
+            nodee = xml.SelectSingleNode("/AdNetwork/showCrossPromo");
+
+            if (nodee != null && nodee.InnerText == "1")
             {
 
                 Debug.Log("SHOW ADS ? " + SHOWADS);
@@ -397,7 +399,11 @@ public class MRUtilitiesAndroid : MonoBehaviour
 
     public void ItemClicked()
     {
-        // Requires cross-promo to be set up by SelectAdNetwork, because Games is null until then.
+        // Games is null until SelectAdNetwork has set up cross-promo, and then a click does nothing.
+        if (Games == null)
+        {
+            return;
+        }
         Game game = Games[0];
 
         Application.OpenURL("market://details?id=" + game.Bundle);

@@ -105,7 +105,7 @@ public class ServerJobTests : SceneTest
     public void PushRegistrationSendsTheIdOrShowsTheFailure()
     {
         Start(0.1f);
-        Assert.Equal("http://www.gameservices.example/3LaneGameServer/PushNotifications/RegisterAndroidPushID.php?uniqueDeviceID=" + SystemInfo.deviceUniqueIdentifier + "&gcmRegID=" + GoogleCloudMessageService.Instance.registrationId + "&gameName=Jump+Game&gameBundle=com.example.jumpgame&platform=android", Request("RegisterAndroidPushID.php").url);
+        Assert.Equal("https://www.gameservices.example/3LaneGameServer/PushNotifications/RegisterAndroidPushID.php?uniqueDeviceID=" + SystemInfo.deviceUniqueIdentifier + "&gcmRegID=" + GoogleCloudMessageService.Instance.registrationId + "&gameName=Jump+Game&gameBundle=com.example.jumpgame&platform=android", Request("RegisterAndroidPushID.php").url);
         Application.Reset();
         Application.internetReachability = NetworkReachability.NotReachable;
         Start(0.1f);
