@@ -278,26 +278,26 @@ public class MRUtilitiesAndroid : MonoBehaviour
             xml.XmlResolver = null;
             xml.LoadXml(xmlText);
 
-            XmlNode nodee = xml.SelectSingleNode("/AdNetwork/networkToUse");
+            XmlNode node = xml.SelectSingleNode("/AdNetwork/networkToUse");
 
             // Each setting node is optional, and a missing one leaves the current value.
-            if (nodee != null)
+            if (node != null)
             {
-                this.adnetworkToUse = nodee.InnerText;
+                this.adnetworkToUse = node.InnerText;
             }
 
-            nodee = xml.SelectSingleNode("/AdNetwork/ShowAdmobAsBackup");
+            node = xml.SelectSingleNode("/AdNetwork/ShowAdmobAsBackup");
 
-            if (nodee != null)
+            if (node != null)
             {
-                this.showAdmobAsBackup = nodee.InnerText;
+                this.showAdmobAsBackup = node.InnerText;
             }
 
-            nodee = xml.SelectSingleNode("/AdNetwork/ShowTransactionFailMessage");
+            node = xml.SelectSingleNode("/AdNetwork/ShowTransactionFailMessage");
 
-            if (nodee != null)
+            if (node != null)
             {
-                showTransactionFailMessages = nodee.InnerText;
+                showTransactionFailMessages = node.InnerText;
             }
 
             //Log Device Game Download
@@ -307,9 +307,9 @@ public class MRUtilitiesAndroid : MonoBehaviour
                 PlayerPrefs.SetInt("firstTime", 1);
             }
 
-            nodee = xml.SelectSingleNode("/AdNetwork/showCrossPromo");
+            node = xml.SelectSingleNode("/AdNetwork/showCrossPromo");
 
-            if (nodee != null && nodee.InnerText == "1")
+            if (node != null && node.InnerText == "1")
             {
 
                 Debug.Log("SHOW ADS ? " + SHOWADS);
