@@ -92,7 +92,7 @@ public class MRUtilitiesAndroid : MonoBehaviour
 
         }
 
-        GoogleCloudMessageService.Instance.Register(OnRegstred, OnRegFailed);
+        GoogleCloudMessageService.Instance.Register(OnRegistered, OnRegFailed);
 
         StartCoroutine(SelectAdNetwork());
 
@@ -211,7 +211,7 @@ public class MRUtilitiesAndroid : MonoBehaviour
         AndroidMessage.Create("Registration Failed", "Registration Failed");
     }
 
-    void OnRegstred()
+    void OnRegistered()
     {
         // The registration id is read in the success callback, after registration has finished.
         StartCoroutine(SendRegistrationIDToServer(GoogleCloudMessageService.Instance.registrationId));
