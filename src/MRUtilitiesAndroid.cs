@@ -162,7 +162,7 @@ public class MRUtilitiesAndroid : MonoBehaviour
         int height = Screen.height;
         // RGB24 with no mipmaps drops alpha. A 1080x1920 screen gives 1080*1920*3, about 6.2 MB.
         Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
-        tex.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+        tex.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
         tex.Apply();
 
         AndroidSocialGate.StartShareIntent(caption, message, tex, "facebook.katana");
@@ -178,7 +178,7 @@ public class MRUtilitiesAndroid : MonoBehaviour
         int width = Screen.width;
         int height = Screen.height;
         Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
-        tex.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+        tex.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
         tex.Apply();
 
         // This is the same capture as PostFBScreenshot, and only the share target differs.
