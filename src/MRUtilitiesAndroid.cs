@@ -101,12 +101,12 @@ public class MRUtilitiesAndroid : MonoBehaviour
     }
 
     
+    private ScreenNameEnum rewardToScreen;
+
     /// <summary>
     /// Shows the reward video.
     /// </summary>
     /// <param name="fromScreen">From screen.</param>
-    private ScreenNameEnum rewardToScreen;
-
     public void ShowRewardedVideo(ScreenNameEnum fromScreen)
     {
         Debug.Log("In Show Rewarded Video");
